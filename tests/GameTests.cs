@@ -61,4 +61,13 @@ public class GameTests
         Do("wait 2");
         Assert.Equal("MM", Scene);
     }
+
+    [Fact]
+    public void ReplayKeepsTheModeAndHomeOpensTheMenuWithTimeRunning()
+    {
+        Play(2, "Snake", "type 0", "Start", "Replay");
+        Assert.Equal(("GamePlay", true, true), (Scene, GameManager.isSnakeMode, Game.InputPanel.activeSelf));
+        Play(2, "Free", "type 0", "Start", "Home", "wait 1");
+        Assert.Equal(("MM", 1f), (Scene, Time.timeScale));
+    }
 }
