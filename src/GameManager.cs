@@ -70,6 +70,7 @@ public class GameManager : MonoBehaviour
         CountObjects();
         if (secondsCount <= 0f)
         {
+            isGameStarted = false;
             // Equal green and red counts end in Victory.
             if (gos1.Length>= gos2.Length)
             {

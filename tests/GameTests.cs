@@ -63,6 +63,22 @@ public class GameTests
     }
 
     [Fact]
+    public void TimedModeCountsDownThenGivesOneResult()
+    {
+        Play(2, "Time", "type 2", "Start");
+        Neutrals(Red, Red);
+        Do("wait 20");
+        Assert.Equal("99 s", Game.timerText.text);
+        Do("wait 110");
+        Assert.Equal((true, 1), Result(Game.GameOverPanel));
+        Play(2, "Time", "type 2", "Start");
+        Neutrals(Red, Green);
+        Enemy.GetComponent<NavMeshAgent>().enabled = false;
+        Do("wait 121");
+        Assert.Equal((true, 0), Result(Game.VictoryPanel));
+    }
+
+    [Fact]
     public void ReplayKeepsTheModeAndHomeOpensTheMenuWithTimeRunning()
     {
         Play(2, "Snake", "type 0", "Start", "Replay");
