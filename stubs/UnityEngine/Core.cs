@@ -157,6 +157,8 @@ namespace UnityEngine
             objects.ForEach(o => o.destroyed = true);
             objects.Clear();
             invokes.Clear();
+            awoken.Clear();
+            started.Clear();
             touching.Clear();
             pending = -1;
             SceneIndex = index;
