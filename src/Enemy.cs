@@ -37,26 +37,25 @@ public class Enemy : MonoBehaviour
                 speed = GameManager.EnemySpeed;
                 isSpeedAssigned = true;
             }
-            GameObject target = FindClosestEnemy("Neutral", "NeutralToPlayer");
+            GameObject target = FindClosestNeutral("Neutral", "NeutralToPlayer");
             if(target != null)
             {
-                Vector3 closestTarget = target.transform.position;
                 navAgent.speed = speed;
-                navAgent.SetDestination(closestTarget);
+                navAgent.SetDestination(target.transform.position);
             }
         }
     }
 
-    public GameObject FindClosestEnemy(string tagToFind1 ,string tagToFind2)
+    public GameObject FindClosestNeutral(string tagToFind1 ,string tagToFind2)
     {
-        GameObject[] gos = GameObject.FindGameObjectsWithTag(tagToFind1);
-        GameObject[] gos2 = GameObject.FindGameObjectsWithTag(tagToFind2);
-        GameObject[] array3 = gos.Union(gos2).ToArray();
+        GameObject[] free = GameObject.FindGameObjectsWithTag(tagToFind1);
+        GameObject[] greens = GameObject.FindGameObjectsWithTag(tagToFind2);
+        GameObject[] targets = free.Union(greens).ToArray();
 
 
         // Claimed neutrals are destroyed in snake mode, so an empty list means all were taken. A
         // tie goes to the player.
-        if (GameManager.isSnakeMode && array3.Length == 0)
+        if (GameManager.isSnakeMode && targets.Length == 0)
         {
             if (GameManager.totalAddedToEnemy > GameManager.totalAddedToPlayer)
             {
@@ -68,13 +67,13 @@ public class Enemy : MonoBehaviour
             }
         }
 
-        if (array3.Length == 0 && !GameManager.isTimeMode && !GameManager.isSnakeMode)
+        if (targets.Length == 0 && !GameManager.isTimeMode && !GameManager.isSnakeMode)
         {
             CancelInvoke();
             gameManager.GameOver();
         }
 
-        else if (gos2.Length == gameManager.totalSpawns && !GameManager.isTimeMode && !GameManager.isSnakeMode)
+        else if (greens.Length == gameManager.totalSpawns && !GameManager.isTimeMode && !GameManager.isSnakeMode)
         {
             CancelInvoke();
             gameManager.Victory();
@@ -84,7 +83,7 @@ public class Enemy : MonoBehaviour
         GameObject closest = null;
         float distance = Mathf.Infinity;
         Vector3 position = transform.position;
-        foreach (GameObject go in array3)
+        foreach (GameObject go in targets)
         {
             Vector3 diff = go.transform.position - position;
             // Squared distance keeps the same ordering without a square root.
