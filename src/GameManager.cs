@@ -27,7 +27,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     private float secondsCount = 120.0f;
 
-    GameObject[] gos1, gos2, gos3;
+    GameObject[] greens, reds, free;
 
     private void Awake()
     {
@@ -72,7 +72,7 @@ public class GameManager : MonoBehaviour
         {
             isGameStarted = false;
             // Equal green and red counts end in Victory.
-            if (gos1.Length>= gos2.Length)
+            if (greens.Length>= reds.Length)
             {
                 Victory();
             }
@@ -87,16 +87,16 @@ public class GameManager : MonoBehaviour
 
     void CountObjects()
     {
-        gos1 = GameObject.FindGameObjectsWithTag("NeutralToPlayer");
-        gos2 = GameObject.FindGameObjectsWithTag("NeutralToEnemy");
-        gos3 = GameObject.FindGameObjectsWithTag("Neutral");
-        RedsCount.text = (gos2.Length) + "";
-        GreensCount.text = (gos1.Length) + "";
+        greens = GameObject.FindGameObjectsWithTag("NeutralToPlayer");
+        reds = GameObject.FindGameObjectsWithTag("NeutralToEnemy");
+        free = GameObject.FindGameObjectsWithTag("Neutral");
+        RedsCount.text = reds.Length + "";
+        GreensCount.text = greens.Length + "";
         if (!isSnakeMode)
         {
             // Neutrals still free are those spawned minus those either side owns, e.g. 5 - (2 + 1)
             // = 2.
-            TotalCount.text = (totalSpawns - (gos1.Length + gos2.Length)) + "";
+            TotalCount.text = (totalSpawns - (greens.Length + reds.Length)) + "";
         }
         else
         {
@@ -104,7 +104,7 @@ public class GameManager : MonoBehaviour
             // absorbed shows "4x".
             RedsCount.text = (totalAddedToEnemy + 1) + "x";
             GreensCount.text = (totalAddedToPlayer + 1) + "x";
-            TotalCount.text = (gos3.Length ) + "";
+            TotalCount.text = free.Length + "";
         }
        
 
