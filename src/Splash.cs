@@ -9,7 +9,7 @@ public class Splash : MonoBehaviour
     public Image splash;
     bool isCompleted;
     bool isStop;
-    byte temp = 1;
+    byte alpha = 1;
     // Start is called before the first frame update
     void Start()
     {
@@ -22,7 +22,7 @@ public class Splash : MonoBehaviour
         if (!isStop)
         {
             // Alpha rises 1 per frame up to 255 and then falls.
-            if (temp == 255)
+            if (alpha == 255)
             {
                 isCompleted = true;
             }
@@ -30,16 +30,16 @@ public class Splash : MonoBehaviour
             if (!isCompleted)
             {
 
-                temp++;
+                alpha++;
 
             }
             else
             {
-                temp--;
+                alpha--;
             }
-            splash.color = new Color32(255, 255, 255, temp);
-            // A byte cannot go below 0, so this fires when temp reaches 0.
-            if (temp <= 0)
+            splash.color = new Color32(255, 255, 255, alpha);
+            // A byte cannot go below 0, so this fires when alpha reaches 0.
+            if (alpha <= 0)
             {
 
                 isStop = true;
