@@ -16,14 +16,14 @@ public class Neutral : MonoBehaviour
     public GameObject[] targets;
 
     private float dist;
-    private MapMarker mm;
+    private MapMarker marker;
 
     private void Awake()
     {
-        mm = GetComponent<MapMarker>();
+        marker = GetComponent<MapMarker>();
         // Index 0 is the free marker, 1 the player's and 2 the enemy's, so the array needs at
         // least three sprites.
-        mm.markerSprite = MapMarkerSprites[0];
+        marker.markerSprite = MapMarkerSprites[0];
 
         // Needs objects named exactly "Player" and "Enemy", each with an Animator on its first
         // child.
@@ -70,7 +70,7 @@ public class Neutral : MonoBehaviour
         // hands between the two.
         if (collision.gameObject.tag == "Player" && tag != "NeutralToPlayer")
         {
-            mm.markerSprite = MapMarkerSprites[1];
+            marker.markerSprite = MapMarkerSprites[1];
             PlayerAnim.SetTrigger("isConvert");
             // The neutral is absorbed: the collector grows 0.1 per axis and rises 0.1. Destroy is
             // deferred to the end of the frame, so the recolor and retag below still run.
@@ -82,13 +82,13 @@ public class Neutral : MonoBehaviour
                 Destroy(this.gameObject);
             }
 
-            body.GetComponent<SkinnedMeshRenderer>().material.color = UnityEngine.Color.green;
+            body.GetComponent<SkinnedMeshRenderer>().material.color = Color.green;
             tag = "NeutralToPlayer";
         }
 
         else if(collision.gameObject.tag == "Enemy" && tag != "NeutralToEnemy")
         {
-            mm.markerSprite = MapMarkerSprites[2];
+            marker.markerSprite = MapMarkerSprites[2];
             EnemyAnim.SetTrigger("isConvert");
             if (GameManager.isSnakeMode)
             {
@@ -97,7 +97,7 @@ public class Neutral : MonoBehaviour
                 collision.gameObject.transform.position += new Vector3(0, 0.1f, 0);
                 Destroy(this.gameObject);
             }
-            body.GetComponent<SkinnedMeshRenderer>().material.color = UnityEngine.Color.red;
+            body.GetComponent<SkinnedMeshRenderer>().material.color = Color.red;
             tag = "NeutralToEnemy";
             
         }
@@ -112,15 +112,15 @@ public class Neutral : MonoBehaviour
     {
         if (collision.gameObject.tag == "Player")
         {
-            mm.markerSprite = MapMarkerSprites[1];
-            body.GetComponent<SkinnedMeshRenderer>().material.color = UnityEngine.Color.green;
+            marker.markerSprite = MapMarkerSprites[1];
+            body.GetComponent<SkinnedMeshRenderer>().material.color = Color.green;
             tag = "NeutralToPlayer";
         }
 
         else if(collision.gameObject.tag == "Enemy")
         {
-            mm.markerSprite = MapMarkerSprites[2];
-            body.GetComponent<SkinnedMeshRenderer>().material.color = UnityEngine.Color.red;
+            marker.markerSprite = MapMarkerSprites[2];
+            body.GetComponent<SkinnedMeshRenderer>().material.color = Color.red;
             tag = "NeutralToEnemy";
         }
     }
